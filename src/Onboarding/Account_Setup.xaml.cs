@@ -1,0 +1,98 @@
+using CynoTo.Containers;
+using System.Management;
+using System.Windows;
+using System.Windows.Controls;
+
+
+namespace CynoTo.Onboarding
+{
+    /// <summary>
+    /// Interaction logic for AccountSetup.xaml
+    /// </summary>
+    public partial class Account_Setup : UserControl
+    {
+        #region Variables
+
+        public string cynoToSavedData = System.Environment.GetFolderPath(
+                System.Environment.SpecialFolder.CommonApplicationData)
+                + @"\EltaZa\Sim Settings\cynoToSavedData.json";
+
+        FirstTimeSetup fts;
+        private bool isSubmittable;
+
+        #endregion
+
+
+        #region Constructor, getters and setters
+        public Account_Setup(FirstTimeSetup firstTimeSetup)
+        {
+            InitializeComponent();
+            PopulateComboboxes();
+
+            computerModel_Lbl.Content = GetComputerModel();
+            this.fts = firstTimeSetup;
+        }
+
+        public bool IsSubmittable { get => projectorModel_CB.SelectedValue != null ? true : false; set => isSubmittable = value; }
+        private ComboboxItems comboboxItems { get; } = new ComboboxItems();
+        #endregion
+
+
+        #region Form Logic
+
+        private void PopulateComboboxes()
+        {
+            comboboxItems.SetItems();
+
+            projectorModel_CB.ItemsSource = comboboxItems.Projector;
+        }
+
+        private string GetComputerModel()
+        {
+            ManagementObjectSearcher graphicsCard = new ManagementObjectSearcher("root\\CIMV2", "SELECT * FROM Win32_DisplayControllerConfiguration");
+            string graphicsCardName = "";
+            foreach (ManagementObject managementObject in graphicsCard.Get())
+            {
+                System.Console.WriteLine("Name: {0}", managementObject["Name"]);
+                graphicsCardName = managementObject["Name"].ToString();
+                return graphicsCardName;
+            }
+
+            return graphicsCardName;
+
+        }
+
+
+        #endregion
+
+        #region Event handlers
+
+        private void next_Btn_Click(object sender, RoutedEventArgs e)
+        {
+            SaveChangesToJSONFile();
+        }
+
+        private void OnLostFocus(object sender, RoutedEventArgs e)
+        {
+            SaveChangesToJSONFile();
+        }
+
+        private void SaveChangesToJSONFile()
+        {
+            fts.displayData.Computer = computerModel_Lbl.Content.ToString();
+            fts.displayData.CustomerName = customerName_TB.Text;
+            if (projectorModel_CB.SelectedValue != null)
+            {
+                fts.displayData.Projector = projectorModel_CB.SelectedValue.ToString();
+            }
+            fts.displayData.SimName = simulatorName_TB.Text;
+            fts.displayData.TeamviewerID = teamViewerID_TB.Text;
+            fts.displayData.SalesForceID = salesforceID_TB.Text;
+            fts.displayData.SimID = string.IsNullOrWhiteSpace(simulatorID_TB.Text) ? 0 : int.Parse(simulatorID_TB.Text);
+
+            fts.displayData.SaveToJSON($"AccountSetup-SaveChangesToJSONFile", fts.logger);
+        }
+
+        #endregion
+    }
+}
