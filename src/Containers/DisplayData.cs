@@ -433,8 +433,8 @@ namespace CynoTo.Containers
             // left out of the file rather than written as null. Members marked JsonIgnore are
             // skipped.
             var saveData = JsonConvert.SerializeObject(this, Formatting.Indented, new JsonSerializerSettings() { NullValueHandling = NullValueHandling.Ignore });
-            // WriteAllText replaces any existing file in full. Nothing here creates the target
-            // folder, so it must already exist, or the call throws.
+            // WriteAllText replaces any existing file in full, in a folder created when missing.
+            Directory.CreateDirectory(Path.GetDirectoryName(cynoToSavedData));
             File.WriteAllText(cynoToSavedData, saveData);
         }
         [JsonIgnore]

@@ -98,7 +98,7 @@ namespace CynoTo.Handlers
             {
                 log.LogText("INFO: Unable to locate '"+fsgSettingsPath+"'. Creating file.", true);
                 Directory.CreateDirectory(Path.GetDirectoryName(fsgSettingsPath));
-                File.Create(fsgSettingsPath);
+                File.Create(fsgSettingsPath).Close();
             }
             fsgSettingsIni = new IniFile(fsgSettingsPath);
             if (File.Exists(fsGolfConfigPath))

@@ -2,7 +2,6 @@ using MahApps.Metro.Controls;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
-using MahApps.Metro.Controls.Dialogs;
 using System.ServiceProcess;
 using System.Windows.Controls.Primitives;
 using CynoTo.Handlers;

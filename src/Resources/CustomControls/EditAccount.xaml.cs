@@ -14,7 +14,6 @@ using CynoTo.Containers;
 using Newtonsoft.Json;
 using CynoTo.Handlers;
 using MahApps.Metro.Controls;
-using MahApps.Metro.Converters;
 using System.Windows.Media.Animation;
 
 namespace CynoTo.Resources.CustomControls
