@@ -96,6 +96,7 @@ namespace CynoTo
                             {
                                 isBeingSubmitted = true;
                                 MainWindow mw = new MainWindow();
+                                mw.loginInfo = loginInfo;
                                 mw.Show();
                                 SaveChangesToCloud();
                                 Close();
