@@ -210,7 +210,7 @@ namespace CynoTo
             saveInfo.simIDLic = info;
             int parsedSimId;
             displayData.SimID = int.TryParse(info, out parsedSimId) ? parsedSimId : 0;
-            displayData.SimID = (info=="err1" || info=="err2" || info == "err3" ? 0 : 1);
+            displayData.SimID = (info=="err1" || info=="err2" || info == "err3" ? 0 : parsedSimId);
 
             if (displayData.SimID != 0 ) {
                 webReqHelp = new WebRequestsHelper(this);
@@ -225,7 +225,7 @@ namespace CynoTo
         public void RecieveLoginInfo(string info, string statusCode = "") {
             try
             {
-                if (Dispatcher.CheckAccess())
+                if (!Dispatcher.CheckAccess())
                 {
                     Dispatcher.Invoke(() => DoReceiveLoginInfo(info, statusCode));
                 }
@@ -236,7 +236,7 @@ namespace CynoTo
             }
             catch(Exception exc)
             {
-                Console.WriteLine(exc);
+                LogError("Login failed. " + exc.Message, exc.StackTrace, "", true);
             }
 
         }
