@@ -49,9 +49,10 @@ namespace CynoTo.Onboarding
 
         private string GetComputerModel()
         {
-            ManagementObjectSearcher graphicsCard = new ManagementObjectSearcher("root\\CIMV2", "SELECT * FROM Win32_DisplayControllerConfiguration");
+            using ManagementObjectSearcher graphicsCard = new ManagementObjectSearcher("root\\CIMV2", "SELECT * FROM Win32_DisplayControllerConfiguration");
             string graphicsCardName = "";
-            foreach (ManagementObject managementObject in graphicsCard.Get())
+            using ManagementObjectCollection results = graphicsCard.Get();
+            foreach (ManagementObject managementObject in results)
             {
                 System.Console.WriteLine("Name: {0}", managementObject["Name"]);
                 graphicsCardName = managementObject["Name"].ToString();
@@ -88,7 +89,7 @@ namespace CynoTo.Onboarding
             fts.displayData.SimName = simulatorName_TB.Text;
             fts.displayData.TeamviewerID = teamViewerID_TB.Text;
             fts.displayData.SalesForceID = salesforceID_TB.Text;
-            fts.displayData.SimID = string.IsNullOrWhiteSpace(simulatorID_TB.Text) ? 0 : int.Parse(simulatorID_TB.Text);
+            fts.displayData.SimID = int.TryParse(simulatorID_TB.Text, out int simId) ? simId : 0;
 
             fts.displayData.SaveToJSON($"AccountSetup-SaveChangesToJSONFile", fts.logger);
         }

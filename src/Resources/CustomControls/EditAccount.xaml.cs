@@ -55,11 +55,12 @@ namespace CynoTo.Resources.CustomControls
         // Gets the name of the display controller from the current computer
         private string GetComputerModel()
         {
-            var searcher = new ManagementObjectSearcher(@"root\CIMV2",
+            using var searcher = new ManagementObjectSearcher(@"root\CIMV2",
                    @"SELECT * FROM Win32_DisplayControllerConfiguration");
             string model = "";
             // Only the first result is used; with no results the empty string is returned.
-            foreach (ManagementObject item in searcher.Get())
+            using var results = searcher.Get();
+            foreach (ManagementObject item in results)
             {
                 Console.WriteLine("Name: {0}", item["Name"]);
                 model = item["Name"].ToString();
@@ -102,9 +103,8 @@ namespace CynoTo.Resources.CustomControls
             mw.displayData.Computer = computerModel_Lbl.Content.ToString();
             mw.displayData.CustomerName = customerName_TB.Text;
             mw.displayData.SimName = simName_TB.Text;
-            // The simulator ID box must hold a whole number. Otherwise int.Parse throws and
-            // SaveToJSON is not reached, though the fields above are already copied.
-            mw.displayData.SimID = int.Parse(simulatorID_TB.Text.ToString());
+            // A simulator ID box that holds no whole number keeps the saved ID, as its binding does.
+            mw.displayData.SimID = int.TryParse(simulatorID_TB.Text, out int simId) ? simId : mw.displayData.SimID;
             // For a non-editable combo box, Text is the shown text of the selected item, and empty
             // when nothing is selected.
             mw.displayData.Projector = projector_CB.Text.ToString();
