@@ -2,6 +2,7 @@ using CynoTo.Containers;
 using CynoTo.Handlers;
 using CynoTo.Resources.CustomControls;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Windows;
 using System.Windows.Controls;
 
@@ -189,18 +190,18 @@ namespace CynoTo.Onboarding
 					
 					string[] ModelHashArray = simulatorSize_CB.SelectedItem.ToString().Split(symbols, System.StringSplitOptions.RemoveEmptyEntries);
 
-					fts.displayData.TrackingWidth = double.Parse(ModelHashArray[9]);
-					fts.displayData.TrackingHeight = double.Parse(ModelHashArray[11]);
-					fts.displayData.ImageWidth = double.Parse(ModelHashArray[13]);
-					fts.displayData.ImageHeight = double.Parse(ModelHashArray[15]);
-					fts.displayData.FrameSpacing = double.Parse(ModelHashArray[17]);
+					fts.displayData.TrackingWidth = double.Parse(ModelHashArray[9], CultureInfo.InvariantCulture);
+					fts.displayData.TrackingHeight = double.Parse(ModelHashArray[11], CultureInfo.InvariantCulture);
+					fts.displayData.ImageWidth = double.Parse(ModelHashArray[13], CultureInfo.InvariantCulture);
+					fts.displayData.ImageHeight = double.Parse(ModelHashArray[15], CultureInfo.InvariantCulture);
+					fts.displayData.FrameSpacing = double.Parse(ModelHashArray[17], CultureInfo.InvariantCulture);
 					if(ModelHashArray[19] == "true")
 					{
 						fts.displayData.IonOrientation = "Center";
 					}
 					else { fts.displayData.IonOrientation = "Single offset"; }
-					fts.displayData.TeeToScreen = double.Parse(ModelHashArray[21]);
-					fts.displayData.IonOffset = double.Parse(ModelHashArray[23]);
+					fts.displayData.TeeToScreen = double.Parse(ModelHashArray[21], CultureInfo.InvariantCulture);
+					fts.displayData.IonOffset = double.Parse(ModelHashArray[23], CultureInfo.InvariantCulture);
 					for(int i = 0; i < ModelHashArray.Length; i++)
 					{
 						if (ModelHashArray[i].ToString() == "DSPConfigFile")

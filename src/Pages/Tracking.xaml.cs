@@ -4,6 +4,7 @@ using CynoTo.Resources.CustomControls;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
@@ -81,15 +82,16 @@ namespace CynoTo.Pages
                             }
                         }
                     }
-                    trackingDim_Lbl.LabelContent = longItem[9] + "\" x " + longItem[11] + "\""; //Tracking WxH - Acutal Values 9,11
-                    imageDim_Lbl.LabelContent = longItem[13] + "\" x " + longItem[15] + "\""; //Image WxH - Acutal Values 13,15
-                    frameSpacing_Lbl.LabelContent = longItem[17] + "\""; //FrameSpacingVertical - Actual Value 17
+                    trackingDim_Lbl.LabelContent = double.Parse(longItem[9], CultureInfo.InvariantCulture) + "\" x " + double.Parse(longItem[11], CultureInfo.InvariantCulture) + "\""; //Tracking WxH - Acutal Values 9,11
+                    imageDim_Lbl.LabelContent = double.Parse(longItem[13], CultureInfo.InvariantCulture) + "\" x " + double.Parse(longItem[15], CultureInfo.InvariantCulture) + "\""; //Image WxH - Acutal Values 13,15
+                    frameSpacing_Lbl.LabelContent = double.Parse(longItem[17], CultureInfo.InvariantCulture) + "\""; //FrameSpacingVertical - Actual Value 17
                     if (longItem[19] == "true") //MirrorOnX
                     {
                         ionOffset_CB.comboBox.SelectedIndex = 0;
                     }
-                    teeToScreen_Lbl.LabelContent = longItem[21] + "\""; //TeeToScreenDistance - Actual Value 21
-                    centerlineOffset_Lbl.LabelContent = longItem[23] + "\""; // CenterlineOffset - Actual Value 23
+                    else { ionOffset_CB.comboBox.SelectedIndex = 1; }
+                    teeToScreen_Lbl.LabelContent = double.Parse(longItem[21], CultureInfo.InvariantCulture) + "\""; //TeeToScreenDistance - Actual Value 21
+                    centerlineOffset_Lbl.LabelContent = double.Parse(longItem[23], CultureInfo.InvariantCulture) + "\""; // CenterlineOffset - Actual Value 23
                 }
             }
         }
@@ -419,7 +421,7 @@ namespace CynoTo.Pages
             }
             else
             {
-                result = Double.Parse(doubleString);
+                result = Double.TryParse(doubleString, out double parsed) ? parsed : 0;
             }
 
             return result;
