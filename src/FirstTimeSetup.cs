@@ -222,7 +222,7 @@ namespace CynoTo
 
         //| Receiving Login/Register Info
         #region -------- Login/Register Info --------
-        public void RecieveLoginInfo(string info, string statusCode = "") {
+        public void ReceiveLoginInfo(string info, string statusCode = "") {
             try
             {
                 if (!Dispatcher.CheckAccess())

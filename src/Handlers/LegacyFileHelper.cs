@@ -134,9 +134,9 @@ namespace CynoTo.Handlers
             {
                 if (File.Exists(e6XMLPaths[i]))
                 {
-                    var temp = new XmlDocument();
-                    temp.Load(e6XMLPaths[i]);
-                    e6XMLs.Add(temp);
+                    var e6Xml = new XmlDocument();
+                    e6Xml.Load(e6XMLPaths[i]);
+                    e6XMLs.Add(e6Xml);
                     e6XMLPathsExisting.Add(e6XMLPaths[i]);
                 }else { log.LogText("INFO: missing config file '" + e6XMLPaths[i] + "'.", true); }
             }
@@ -338,9 +338,9 @@ namespace CynoTo.Handlers
             {
                 if (doc.SelectSingleNode("//" + key) == null)
                 {
-                    var blah = doc.CreateElement(key);
-                    blah.SetAttribute("Value", value);
-                    doc.DocumentElement.AppendChild(blah);
+                    var element = doc.CreateElement(key);
+                    element.SetAttribute("Value", value);
+                    doc.DocumentElement.AppendChild(element);
                 }
                 else
                 {

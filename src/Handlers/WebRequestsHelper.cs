@@ -1,7 +1,7 @@
 /*
  * Talks to the company's cloud service, at the address in the app setting CloudServerUrl. Each
  * request runs off the UI thread and answers the window that made the helper: the login through
- * FirstTimeSetup.RecieveLoginInfo, a new sim ID through the window's SendInfo. A failed save is
+ * FirstTimeSetup.ReceiveLoginInfo, a new sim ID through the window's SendInfo. A failed save is
  * logged through the window's logger.
  */
 using CynoTo.Containers;
@@ -45,14 +45,14 @@ namespace CynoTo.Handlers
                 try
                 {
                     HttpResponseMessage reply = await Post("login", new { username, password });
-                    if (reply.IsSuccessStatusCode) { fts.RecieveLoginInfo(await reply.Content.ReadAsStringAsync()); }
-                    else if (reply.StatusCode == HttpStatusCode.Unauthorized) { fts.RecieveLoginInfo("err1"); }
-                    else if ((int)reply.StatusCode >= 500) { fts.RecieveLoginInfo("err2"); }
-                    else { fts.RecieveLoginInfo("err3", ((int)reply.StatusCode).ToString()); }
+                    if (reply.IsSuccessStatusCode) { fts.ReceiveLoginInfo(await reply.Content.ReadAsStringAsync()); }
+                    else if (reply.StatusCode == HttpStatusCode.Unauthorized) { fts.ReceiveLoginInfo("err1"); }
+                    else if ((int)reply.StatusCode >= 500) { fts.ReceiveLoginInfo("err2"); }
+                    else { fts.ReceiveLoginInfo("err3", ((int)reply.StatusCode).ToString()); }
                 }
                 catch (Exception exc) when (exc is HttpRequestException || exc is TaskCanceledException)
                 {
-                    fts.RecieveLoginInfo("err4");
+                    fts.ReceiveLoginInfo("err4");
                 }
             });
         }

@@ -82,8 +82,8 @@ namespace CynoTo.Pages
                             }
                         }
                     }
-                    trackingDim_Lbl.LabelContent = double.Parse(longItem[9], CultureInfo.InvariantCulture) + "\" x " + double.Parse(longItem[11], CultureInfo.InvariantCulture) + "\""; //Tracking WxH - Acutal Values 9,11
-                    imageDim_Lbl.LabelContent = double.Parse(longItem[13], CultureInfo.InvariantCulture) + "\" x " + double.Parse(longItem[15], CultureInfo.InvariantCulture) + "\""; //Image WxH - Acutal Values 13,15
+                    trackingDim_Lbl.LabelContent = double.Parse(longItem[9], CultureInfo.InvariantCulture) + "\" x " + double.Parse(longItem[11], CultureInfo.InvariantCulture) + "\""; //Tracking WxH - Actual Values 9,11
+                    imageDim_Lbl.LabelContent = double.Parse(longItem[13], CultureInfo.InvariantCulture) + "\" x " + double.Parse(longItem[15], CultureInfo.InvariantCulture) + "\""; //Image WxH - Actual Values 13,15
                     frameSpacing_Lbl.LabelContent = double.Parse(longItem[17], CultureInfo.InvariantCulture) + "\""; //FrameSpacingVertical - Actual Value 17
                     if (longItem[19] == "true") //MirrorOnX
                     {
@@ -501,30 +501,30 @@ namespace CynoTo.Pages
             savedButtonCollection.Add("ION Diag Utility - 2.5", "C:\\TORBENIA\\Ion2.5\\Bin\\Ion Utilities\\TorbeniaIonCamDiagConsole.exe");
             savedButtonCollection.Add("ION Diag Utility - 3.0", "C:\\TORBENIA\\Ion3\\Bin\\Ion Utilities\\TorbeniaIonCamDiagConsole.exe");
 
-            string? excecutablePath;
+            string? executablePath;
             ImageButton? imageButton = sender as ImageButton;
 
             mw.LogText("Button: " + imageButton.Text + " has been clicked.");
 
-            foreach (KeyValuePair<string, string> collectionOfButtons in savedButtonCollection)
+            foreach (KeyValuePair<string, string> savedButton in savedButtonCollection)
             {
                 if (imageButton != null)
                 {
-                    if (imageButton.Text.Equals(collectionOfButtons.Key)) 
+                    if (imageButton.Text.Equals(savedButton.Key)) 
                     {
-                        excecutablePath = collectionOfButtons.Value;
+                        executablePath = savedButton.Value;
 
-                        mw.LogText("Running process for " + collectionOfButtons.Key + " at executable path : " + collectionOfButtons.Value);
-                        if (File.Exists(excecutablePath))
+                        mw.LogText("Running process for " + savedButton.Key + " at executable path : " + savedButton.Value);
+                        if (File.Exists(executablePath))
                         {
-                            ProcessStartInfo startInfo = new ProcessStartInfo(excecutablePath);
-                            startInfo.WorkingDirectory = Path.GetDirectoryName(excecutablePath);
+                            ProcessStartInfo startInfo = new ProcessStartInfo(executablePath);
+                            startInfo.WorkingDirectory = Path.GetDirectoryName(executablePath);
                             
                             Process process = new Process();
                             process.EnableRaisingEvents = true; // Enable the for exit event
 
                             // Calibration software whose results are pulled back in once the process exits
-                            if (excecutablePath.Contains("LLC2_Pico") || excecutablePath.Contains("LineView"))
+                            if (executablePath.Contains("LLC2_Pico") || executablePath.Contains("LineView"))
                             {
                                 process.Exited += CalibrationProcess_Exited;
                                 mw.LogText("Launching this calibration software will trigger a calibration file retrieval.");
@@ -536,29 +536,29 @@ namespace CynoTo.Pages
                         }
                         else
                         {
-                            MessageBox.Show("Executable not on this machine", collectionOfButtons.Key, MessageBoxButton.OK);
-                            mw.LogError($"Executable for {collectionOfButtons.Key} was not on this machine.");
+                            MessageBox.Show("Executable not on this machine", savedButton.Key, MessageBoxButton.OK);
+                            mw.LogError($"Executable for {savedButton.Key} was not on this machine.");
                         }
                     }
 
                     var ionDiagUtilityVersion = this.ionVersion_CB.comboBox.SelectedValue.ToString();
-                    if (imageButton.Text.Contains("ION Diag Utility") && collectionOfButtons.Key.Equals("ION Diag Utility - " + ionDiagUtilityVersion))
+                    if (imageButton.Text.Contains("ION Diag Utility") && savedButton.Key.Equals("ION Diag Utility - " + ionDiagUtilityVersion))
                     {
-                        mw.LogText("Running process for " + collectionOfButtons.Key + " at executable path : " + collectionOfButtons.Value);
+                        mw.LogText("Running process for " + savedButton.Key + " at executable path : " + savedButton.Value);
 
-                        excecutablePath = collectionOfButtons.Value;
-                        if (File.Exists(excecutablePath))
+                        executablePath = savedButton.Value;
+                        if (File.Exists(executablePath))
                         {
-                            ProcessStartInfo startInfo = new ProcessStartInfo(excecutablePath);
-                            startInfo.WorkingDirectory = Path.GetDirectoryName(excecutablePath);
+                            ProcessStartInfo startInfo = new ProcessStartInfo(executablePath);
+                            startInfo.WorkingDirectory = Path.GetDirectoryName(executablePath);
                             Process process = new Process { StartInfo = startInfo };
 
                             process.Start();
                         }
                         else
                         {
-                            MessageBox.Show("Executable not found on this machine", collectionOfButtons.Key, MessageBoxButton.OK);
-                            mw.LogError($"Executable for {collectionOfButtons.Key} was not on this machine.");
+                            MessageBox.Show("Executable not found on this machine", savedButton.Key, MessageBoxButton.OK);
+                            mw.LogError($"Executable for {savedButton.Key} was not on this machine.");
                         }
                     }
                 }

@@ -39,18 +39,18 @@ namespace CynoTo.Resources.CustomControls
         private void Button_Click(object sender, RoutedEventArgs e)
         {
             Button b = (Button)sender;
-            string e6LicPathFivePtOne = @"C:\TORBENIA\E6\E6LicMger.exe";
-            string e6LicPathFivePtSix = @"C:\TORBENIA\E6_1.6\E6LicMger.exe";
+            string e6LicPathOnePointFive = @"C:\TORBENIA\E6\E6LicMger.exe";
+            string e6LicPathOnePointSix = @"C:\TORBENIA\E6_1.6\E6LicMger.exe";
             // Any button other than onePointSix_Btn falls through to the 1.5 path, so renaming
             // that button in XAML would send both buttons to 1.5.
             if (b.Name.ToString() == "onePointSix_Btn")
             {
-                if (File.Exists(e6LicPathFivePtSix))
+                if (File.Exists(e6LicPathOnePointSix))
                 {
-                    ProcessStartInfo pInfo = new ProcessStartInfo(e6LicPathFivePtSix);
+                    ProcessStartInfo pInfo = new ProcessStartInfo(e6LicPathOnePointSix);
                     // The working directory is the executable's own folder, so relative paths the
                     // manager uses resolve against that folder.
-                    pInfo.WorkingDirectory = Path.GetDirectoryName(e6LicPathFivePtSix);
+                    pInfo.WorkingDirectory = Path.GetDirectoryName(e6LicPathOnePointSix);
                     Process p = new Process();
                     p.StartInfo = pInfo;
                     // Start returns without waiting; this window stays open while the manager
@@ -64,10 +64,10 @@ namespace CynoTo.Resources.CustomControls
             }
             else
             {
-                if (File.Exists(e6LicPathFivePtOne))
+                if (File.Exists(e6LicPathOnePointFive))
                 {
-                    ProcessStartInfo pInfo = new ProcessStartInfo(e6LicPathFivePtOne);
-                    pInfo.WorkingDirectory = Path.GetDirectoryName(e6LicPathFivePtOne);
+                    ProcessStartInfo pInfo = new ProcessStartInfo(e6LicPathOnePointFive);
+                    pInfo.WorkingDirectory = Path.GetDirectoryName(e6LicPathOnePointFive);
                     Process p = new Process();
                     p.StartInfo = pInfo;
                     p.Start();
