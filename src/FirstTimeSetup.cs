@@ -208,8 +208,7 @@ namespace CynoTo
         {
             accountSetup.simulatorID_TB.Text = info;
             saveInfo.simIDLic = info;
-            int parsedSimId;
-            displayData.SimID = int.TryParse(info, out parsedSimId) ? parsedSimId : 0;
+            int.TryParse(info, out int parsedSimId);
             displayData.SimID = (info=="err1" || info=="err2" || info == "err3" ? 0 : parsedSimId);
 
             if (displayData.SimID != 0 ) {

@@ -438,6 +438,6 @@ namespace CynoTo.Containers
             File.WriteAllText(cynoToSavedData, saveData);
         }
         [JsonIgnore]
-        public string cynoToSavedData = @"" + Environment.GetFolderPath(System.Environment.SpecialFolder.CommonApplicationData) + @"\EltaZa\Sim Settings\cynoToSavedData.json";
+        public string cynoToSavedData = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + @"\EltaZa\Sim Settings\cynoToSavedData.json";
     }
 }

@@ -55,7 +55,6 @@ namespace CynoTo.Handlers
 				string imgHeight = calIni.Read("height", "plane3");
 				string imgWidth = calIni.Read("width", "plane3");
 				string frameSpacing = calIni.Read("p1-p2", "distances");
-				string frameSpacing2 = calIni.Read("p2-p3", "distances"); //not used
 
 				string htTrackingHeight = calIni.Read("height", "plane1");
 				string htTrackingWidth = calIni.Read("width", "plane1");

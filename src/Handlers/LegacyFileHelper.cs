@@ -12,7 +12,7 @@ namespace CynoTo.Handlers
     public class LegacyFileHelper
     {
 
-        private static string sysDrive = System.IO.Path.GetPathRoot(Environment.SystemDirectory);
+        private static string sysDrive = Path.GetPathRoot(Environment.SystemDirectory);
 
         // Known folder id for LocalLow
         private static Guid localLowGUID = new Guid("A520A1A4-1780-4FF6-BD18-167343C5AF16");
@@ -202,10 +202,9 @@ namespace CynoTo.Handlers
         // SwingCatalystEnabled
         private void UpdateFSGolfConfig(DisplayData data)
         {
-            bool CataEnabled = data.CataEnabled;
             if (fsGolfConfigIni != null)
             {
-                fsGolfConfigIni.Write("SwingCatalystEnabled", CataEnabled ? "1" : "0", "Swing Catalyst");
+                fsGolfConfigIni.Write("SwingCatalystEnabled", data.CataEnabled ? "1" : "0", "Swing Catalyst");
             }else { log.LogText("ERROR: Failed to save values for FSGolf_config.ini, file is NULL.", true); }
         }
 

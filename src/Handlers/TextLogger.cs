@@ -11,7 +11,7 @@ namespace CynoTo.Handlers
     public class TextLogger
     {
         private static readonly object fileLock = new object();
-        public string logFilePath = @"" + Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + @"\EltaZa\Sim Settings\cynoToLog.txt";
+        public string logFilePath = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + @"\EltaZa\Sim Settings\cynoToLog.txt";
 
         public void LogText(string text, bool withTimestamp)
         {

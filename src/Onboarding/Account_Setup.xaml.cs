@@ -33,7 +33,7 @@ namespace CynoTo.Onboarding
             this.fts = firstTimeSetup;
         }
 
-        public bool IsSubmittable { get => projectorModel_CB.SelectedValue != null ? true : false; set => isSubmittable = value; }
+        public bool IsSubmittable { get => projectorModel_CB.SelectedValue != null; set => isSubmittable = value; }
         private ComboboxItems comboboxItems { get; } = new ComboboxItems();
         #endregion
 
@@ -91,7 +91,7 @@ namespace CynoTo.Onboarding
             fts.displayData.SalesForceID = salesforceID_TB.Text;
             fts.displayData.SimID = int.TryParse(simulatorID_TB.Text, out int simId) ? simId : 0;
 
-            fts.displayData.SaveToJSON($"AccountSetup-SaveChangesToJSONFile", fts.logger);
+            fts.displayData.SaveToJSON("AccountSetup-SaveChangesToJSONFile", fts.logger);
         }
 
         #endregion

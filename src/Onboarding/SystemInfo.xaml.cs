@@ -101,12 +101,12 @@ namespace CynoTo.Onboarding
 				if (productLine_CB.SelectedValue.ToString() == "Custom")
 				{
 					simulatorModel_CB.DisplayMemberPath = "";
-					simulatorModel_CB.ItemsSource = modelSizeCustomList; ;
+					simulatorModel_CB.ItemsSource = modelSizeCustomList;
 					simulatorModel_CB.SelectedIndex = 0;
 					simulatorModel_CB.IsEnabled = false;
 
 					simulatorSize_CB.DisplayMemberPath = "";
-					simulatorSize_CB.ItemsSource = modelSizeCustomList; ;
+					simulatorSize_CB.ItemsSource = modelSizeCustomList;
 					simulatorSize_CB.SelectedIndex = 0;
 					simulatorSize_CB.IsEnabled = false;
 					fts.displayData.DspConfigFile = "None";
@@ -157,7 +157,7 @@ namespace CynoTo.Onboarding
 			fts.displayData.TrackingSystem = trackingSystem_CB.Text;
 
 			fts.legacyFileHelper.UpdateLegacyFiles(fts.displayData);
-			fts.displayData.SaveToJSON($"SystemInfo-SaveChangesToJSONFile", fts.logger);
+			fts.displayData.SaveToJSON("SystemInfo-SaveChangesToJSONFile", fts.logger);
 		}
 
 		private void SetDefaultValues()
@@ -204,7 +204,7 @@ namespace CynoTo.Onboarding
 					fts.displayData.IonOffset = double.Parse(ModelHashArray[23], CultureInfo.InvariantCulture);
 					for(int i = 0; i < ModelHashArray.Length; i++)
 					{
-						if (ModelHashArray[i].ToString() == "DSPConfigFile")
+						if (ModelHashArray[i] == "DSPConfigFile")
 						{
 							if (ModelHashArray[i + 1]  != "DSPConfigFileLegacy")
 							{

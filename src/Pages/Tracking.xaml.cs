@@ -70,7 +70,7 @@ namespace CynoTo.Pages
                     longItem = simSize_CB.comboBox.SelectedItem.ToString().Split(delimiterChars, StringSplitOptions.RemoveEmptyEntries);
                     for (int i = 0; i < longItem.Length; i++)
                     {
-                        if (longItem[i].ToString() == "DSPConfigFile")
+                        if (longItem[i] == "DSPConfigFile")
                         {
                             if (longItem[i + 1] != "DSPConfigFileLegacy")
                             {
@@ -168,7 +168,7 @@ namespace CynoTo.Pages
             mw.LogText("Sim Model Selection has changed");
             if (simItem != null)
             {
-                mw.LogText("Sim Model selected value: " + simItem?.ToString());
+                mw.LogText("Sim Model selected value: " + simItem.ToString());
                 simSize_CB.comboBox.DisplayMemberPath = "ModelSize";
                 simSize_CB.comboBox.ItemsSource = LocalDBHandler.GetSimSizeList(simItem.ToString());
                 simSize_CB.comboBox.SelectedIndex = 0;
@@ -404,7 +404,7 @@ namespace CynoTo.Pages
             }
             catch (Newtonsoft.Json.JsonSerializationException err)
             {
-                mw.LogError($"Json file failed to save.", err.StackTrace, "", false);
+                mw.LogError("Json file failed to save.", err.StackTrace, "", false);
                 saveSuccessful = false;
             }
         }

@@ -107,7 +107,7 @@ namespace CynoTo.Resources.CustomControls
             mw.displayData.SimID = int.TryParse(simulatorID_TB.Text, out int simId) ? simId : mw.displayData.SimID;
             // For a non-editable combo box, Text is the shown text of the selected item, and empty
             // when nothing is selected.
-            mw.displayData.Projector = projector_CB.Text.ToString();
+            mw.displayData.Projector = projector_CB.Text;
             mw.displayData.SalesForceID = salesforceID_TB.Text;
             mw.displayData.TeamviewerID = teamviewerID_TB.Text;
             mw.displayData.SaveToJSON("EditAccount-SaveChangesToJsonFIle", mw.logger);

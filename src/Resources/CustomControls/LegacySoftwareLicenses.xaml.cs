@@ -43,7 +43,7 @@ namespace CynoTo.Resources.CustomControls
             string e6LicPathOnePointSix = @"C:\TORBENIA\E6_1.6\E6LicMger.exe";
             // Any button other than onePointSix_Btn falls through to the 1.5 path, so renaming
             // that button in XAML would send both buttons to 1.5.
-            if (b.Name.ToString() == "onePointSix_Btn")
+            if (b.Name == "onePointSix_Btn")
             {
                 if (File.Exists(e6LicPathOnePointSix))
                 {
