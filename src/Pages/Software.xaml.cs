@@ -1,9 +1,5 @@
-using MahApps.Metro.Controls;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Threading;
-using System.ServiceProcess;
-using System.Windows.Controls.Primitives;
 using CynoTo.Handlers;
 
 namespace CynoTo.Pages
