@@ -208,8 +208,7 @@ namespace CynoTo
         {
             accountSetup.simulatorID_TB.Text = info;
             saveInfo.simIDLic = info;
-            int.TryParse(info, out int parsedSimId);
-            displayData.SimID = (info=="err1" || info=="err2" || info == "err3" ? 0 : parsedSimId);
+            displayData.SimID = int.TryParse(info, out int parsedSimId) ? parsedSimId : 0;
 
             if (displayData.SimID != 0 ) {
                 webReqHelp = new WebRequestsHelper(this);

@@ -414,17 +414,7 @@ namespace CynoTo.Pages
             char[] delimiterChars = { '\"', '"', '\\', 'x', ' ' };
             doubleString = doubleString.Trim(delimiterChars);
 
-            double result;
-            if (string.IsNullOrEmpty(doubleString))
-            {
-                result = 0;
-            }
-            else
-            {
-                result = Double.TryParse(doubleString, out double parsed) ? parsed : 0;
-            }
-
-            return result;
+            return Double.TryParse(doubleString, out double parsed) ? parsed : 0;
         }
 
         private void TextboxLostFocus(object sender, RoutedEventArgs e)
